@@ -1,0 +1,43 @@
+using System;
+using System.Data.SqlClient;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+namespace MIMEBEX
+{
+    public partial class Formulario_web1 : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(Session["userID"] as string))
+            {
+                welcome.Visible = false;
+                logout.Visible = false;
+            }
+            else
+            {
+                welcome.Text = "Hello " + Session["userID"].ToString() + "  ";
+                welcome.Visible = true;
+                logout.Visible = true;
+            }
+        }
+        protected void GameStart_Click(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(Session["userID"] as string))
+                Response.Redirect("login.aspx");
+            else Response.Redirect("ExecGame.aspx");
+        }
+        protected void LogOut_Click(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(Session["userID"] as string))
+            {
+                return;
+            }
+            Session["userID"] = null;
+            Session["IDX"] = null;
+            Response.Redirect(Request.RawUrl);
+        }
+    }
+}

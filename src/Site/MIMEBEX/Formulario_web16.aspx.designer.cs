@@ -1,0 +1,9 @@
+namespace MIMEBEX
+{
+    public partial class Formulario_web16
+    {
+        protected global::System.Web.UI.WebControls.Label welcome;
+
+        protected global::System.Web.UI.WebControls.LinkButton logout;
+    }
+}

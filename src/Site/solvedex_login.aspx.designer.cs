@@ -1,0 +1,9 @@
+namespace SOLVEDEX
+{
+    public partial class solvedex_login
+    {
+        protected global::System.Web.UI.WebControls.TextBox userID;
+
+        protected global::System.Web.UI.WebControls.TextBox userPWD;
+    }
+}
