@@ -1,0 +1,5 @@
+<%@ Page Title="" Language="C#" MasterPageFile="Site1.Master" Inherits="MIMEBEX.Formulario_web16" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <asp:Label ID="welcome" runat="server" />
+    <asp:LinkButton ID="logout" runat="server" Text="Log out" OnClick="LogOut_Click" />
+</asp:Content>
