@@ -25,4 +25,38 @@ public class SiteTests : IClassFixture<Site>
     [Fact]
     public async Task LauncherPageOpens() =>
         Assert.True((await new Browser().Open("../client.launcher/mimebex/autoupgrade.aspx")).IsSuccessStatusCode);
+
+    [Fact]
+    public async Task RegisterAddsAnAccountOnceThenShowsTheErrorCode()
+    {
+        Assert.EndsWith("/login.aspx", Location(await new Browser().Register("newplayer1")));
+        var again = await (await new Browser().Register("newplayer1")).Content.ReadAsStringAsync();
+        Assert.Matches(@"Error: -?\d+\. Please talk to support\.", again);
+    }
+
+    [Theory]
+    [InlineData("", "player@mail.com", "secret1", "secret1", null, "Complety the empty fields")]
+    [InlineData("player2", "player.mail.com", "secret1", "secret1", null, "Invalid input, fix the requierd fields")]
+    [InlineData("pl", "player@mail.com", "secret1", "secret1", null, "Invalid input, fix the requierd fields")]
+    [InlineData("player2", "player@mail.com", "secret1", "secret2", null, "Invalid input, fix the requierd fields")]
+    [InlineData("theadmin", "player@mail.com", "secret1", "secret1", null, "Forbbiden username")]
+    [InlineData("player2", "player@mail.com", "secret1", "secret1", "", "Captcha cannot be empty.")]
+    [InlineData("player2", "player@mail.com", "secret1", "secret1", "0", "Incorrect captcha response.")]
+    public async Task RegisterRefusesWhatItsRulesForbid(string user, string email, string password, string password2, string? captcha, string message)
+    {
+        var response = await new Browser().Register(user, email, password, password2, captcha);
+        Assert.Contains(message, await response.Content.ReadAsStringAsync());
+        Assert.Empty(Location(response));
+    }
+
+    [Fact]
+    public async Task LogInWithTheRightPairGreetsTheWrongOneAlerts()
+    {
+        var browser = new Browser();
+        await browser.Register("loginplayer");
+        var wrong = await browser.LogIn("loginplayer", "secret2");
+        Assert.Contains("alert('ID Password does not matched.')", await wrong.Content.ReadAsStringAsync());
+        Assert.EndsWith("/index.aspx", Location(await browser.LogIn("loginplayer")));
+        Assert.Contains("Hello loginplayer", await browser.Get("index.aspx"));
+    }
 }
