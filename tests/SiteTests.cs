@@ -59,4 +59,61 @@ public class SiteTests : IClassFixture<Site>
         Assert.EndsWith("/index.aspx", Location(await browser.LogIn("loginplayer")));
         Assert.Contains("Hello loginplayer", await browser.Get("index.aspx"));
     }
+
+    [Fact]
+    public async Task FactionIsJoinedKeptAndLeft()
+    {
+        var (browser, _) = await Browser.Player();
+        foreach (var side in new[] { "order", "legion" })
+        {
+            await browser.Post("faction.aspx", ("faction", side), ("btnJoin", "Join Faction"));
+            Assert.Contains("value=\"Leave Faction\"", await browser.Get("faction.aspx"));
+            await browser.Post("faction.aspx", ("btnJoin", "Leave Faction"));
+            Assert.Contains("value=\"Join Faction\"", await browser.Get("faction.aspx"));
+        }
+    }
+
+    [Fact]
+    public async Task StartGameRedirectsToTheGameLink()
+    {
+        var (browser, user) = await Browser.Player();
+        var enc = new ioEncrypt.Encrypt();
+        var link = "solvedex://" + enc.Encode15("111111111111111", "111111111111111") + enc.Encode15(user, "losakey") + ",1";
+        Assert.Equal(link, Location(await browser.Post("ExecGame.aspx", GameStart)));
+    }
+
+    [Fact]
+    public async Task MaintenanceLetsOnlyTheNamedUsersStart()
+    {
+        var (named, namedUser) = await Browser.Player();
+        var (other, _) = await Browser.Player();
+        var ini = Path.Combine(Site.Root, "src/Site/config/Global_Config.ini");
+        var saved = File.ReadAllText(ini);
+        try
+        {
+            File.WriteAllText(ini, $"[Config]\nMaintenance=true\n[Maintenance]\nUser1=\nUser2=\nUser3={namedUser}\nUser4=\n");
+            Assert.EndsWith("/index.aspx", Location(await other.Post("ExecGame.aspx", GameStart)));
+            Assert.StartsWith("solvedex://", Location(await named.Post("ExecGame.aspx", GameStart)));
+        }
+        finally { File.WriteAllText(ini, saved); }
+    }
+
+    [Fact]
+    public async Task LogOutEndsTheSession()
+    {
+        var (browser, user) = await Browser.Player();
+        Assert.Contains("Hello " + user, await browser.Get("index.aspx"));
+        await browser.Post("index.aspx", ("__EVENTTARGET", "ctl00$ContentPlaceHolder1$logout"), ("__EVENTARGUMENT", ""));
+        Assert.DoesNotContain("Hello", await browser.Get("index.aspx"));
+        Assert.EndsWith("/login.aspx", Location(await browser.Open("ExecGame.aspx")));
+    }
+
+    [Fact]
+    public async Task ContentPagesGreetTheLoggedInUser()
+    {
+        var (browser, user) = await Browser.Player();
+        Assert.Contains("Hola " + user, await browser.Get("Formulario_web11.aspx"));
+        Assert.Contains("Hola " + user, await browser.Get("Formulario_web16.aspx"));
+        Assert.Contains("Hello " + user, await browser.Get("Formulario_web12.aspx"));
+    }
 }

@@ -13,6 +13,7 @@ namespace SOLVEDEX
     {
         SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["LosaGame"].ConnectionString);
         int cnt;
+        object idx;
         protected void Page_Load(object sender, EventArgs e)
         {
             Session["userID"] = null;
@@ -28,7 +29,10 @@ namespace SOLVEDEX
 
             SqlDataReader rdr = cmd.ExecuteReader();
             while (rdr.Read())
-                cnt = Convert.ToInt32(rdr["count"]);             
+            {
+                cnt = Convert.ToInt32(rdr["count"]);
+                idx = rdr["accountIDX"];
+            }
             rdr.Close();
             con.Close();
 
@@ -40,6 +44,7 @@ namespace SOLVEDEX
             else
             {
                 Session["userID"] = userID.Text;
+                Session["IDX"] = idx.ToString();
                 Response.Redirect("index.aspx");
             }
 
