@@ -27,9 +27,9 @@ void Serve(NetworkStream stream)
         var reply = new Tds();
         if (type == 0x12) // PRELOGIN: VERSION 15.0, ENCRYPTION not supported
             reply.Bytes(0, 0, 11, 0, 6, 1, 0, 17, 0, 1, 0xFF, 15, 0, 0, 0, 0, 0, 2);
-        else if (type == 0x10) // LOGIN7: default collation Latin1_General_CI_AS, LOGINACK for TDS 7.4, DONE
+        else if (type == 0x10) // LOGIN7: the default collation, LOGINACK for TDS 7.4, DONE
         {
-            reply.Bytes(0xE3, 8, 0, 7, 5, 0x09, 0x04, 0xD0, 0x00, 0x34, 0);
+            reply.Bytes(0xE3, 8, 0, 7, 5).Bytes(Tds.Collation).Bytes(0);
             reply.Bytes(0xAD).Short(1 + 4 + 1 + 16 + 4).Bytes(1, 0x74, 0, 0, 4).Name("LosaGame").Bytes(15, 0, 0, 0);
             reply.Done(0xFD, 0, 0, 0);
         }
@@ -115,6 +115,8 @@ static void Send(Stream stream, byte[] body)
 // The token stream of a reply, little-endian as TDS writes it.
 class Tds : MemoryStream
 {
+    public static readonly int[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 }; // Latin1_General_CI_AS
+
     public Tds Bytes(params int[] values) { foreach (var v in values) WriteByte((byte)v); return this; }
     public Tds Short(int v) => Bytes(v, v >> 8);
     public Tds Int(int v) => Bytes(v, v >> 8, v >> 16, v >> 24);
@@ -128,7 +130,7 @@ class Tds : MemoryStream
         foreach (var (name, value) in columns)
         {
             Int(0).Short(1);
-            if (value is int) Bytes(0x26, 4); else Bytes(0xE7).Short(8000).Bytes(0x09, 0x04, 0xD0, 0x00, 0x34);
+            if (value is int) Bytes(0x26, 4); else Bytes(0xE7).Short(8000).Bytes(Collation);
             Name(name);
         }
         Bytes(0xD1);
