@@ -49,7 +49,7 @@ void Call(Rpc rpc, Tds reply)
         {
             case "web_check":
                 accounts.TryGetValue(rpc.Text("@userID"), out var account);
-                bool match = account.Password != null && account.Password == new ioEncrypt.Encrypt().Encode15(rpc.Text("@userPWD"), rpc.Text("@userID"));
+                bool match = account.Password == new ioEncrypt.Encrypt().Encode15(rpc.Text("@userPWD"), rpc.Text("@userID"));
                 reply.Row(("count", match ? 1 : 0), ("accountIDX", match ? account.Index : 0));
                 break;
             case "USP_Web_Member_Add":
