@@ -68,7 +68,7 @@ public class SiteTests : IClassFixture<Site>
         {
             await browser.Post("faction.aspx", ("faction", side), ("btnJoin", "Join Faction"));
             Assert.Contains("value=\"Leave Faction\"", await browser.Get("faction.aspx"));
-            await browser.Post("faction.aspx", ("btnJoin", "Leave Faction"));
+            await browser.Post("faction.aspx", ("faction", side), ("btnJoin", "Leave Faction")); // an option still chosen
             Assert.Contains("value=\"Join Faction\"", await browser.Get("faction.aspx"));
         }
     }

@@ -47,7 +47,7 @@ namespace MIMEBEX
                 JoinFaction(0); //LEAVE THE FATION
                 btnJoin.Text = "Join Faction";
             }
-            if (ReadFaction() == 0 && Request.Form["faction"] != null)
+            else if (ReadFaction() == 0 && Request.Form["faction"] != null)
             {
                 string faction = Request.Form["faction"].ToString();
                 if (faction == "order")
