@@ -118,8 +118,8 @@ namespace SOLVEDEX
                                     });
                                             comm.Parameters.Add("@retValue", SqlDbType.Int).Direction = ParameterDirection.ReturnValue;
                                             SqlDataReader rdr = comm.ExecuteReader();
-                                            retCode = (int)comm.Parameters["@retValue"].Value;
                                             rdr.Close();
+                                            retCode = (int)comm.Parameters["@retValue"].Value;
                                             comm.Dispose();
                                         }
                                     }

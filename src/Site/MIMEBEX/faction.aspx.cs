@@ -114,8 +114,8 @@ namespace MIMEBEX
                     while (rdr.Read())
                     {
                     }
-                    factionType = Convert.ToInt32(comm.Parameters["@factionType"].Value);
                     rdr.Close();
+                    factionType = Convert.ToInt32(comm.Parameters["@factionType"].Value);
                     comm.Dispose();
                 }
             }
