@@ -52,7 +52,6 @@ namespace SOLVEDEX
         protected void Start_Click(object sender, EventArgs e)
         {
             string userId = Session["userID"].ToString();
-            int userIdx = Convert.ToInt32(Session["IDX"]);
 
             //Read config.ini para el mantenimiento.
 
@@ -74,7 +73,6 @@ namespace SOLVEDEX
             }
 
             string encryptToken = RandomString(15);//generate random string
-            string encodeKey = "";
             string cryptKey = "";
             string gameServerIndex = "";
 

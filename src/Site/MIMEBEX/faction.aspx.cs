@@ -49,7 +49,7 @@ namespace MIMEBEX
             }
             else if (ReadFaction() == 0 && Request.Form["faction"] != null)
             {
-                string faction = Request.Form["faction"].ToString();
+                string faction = Request.Form["faction"];
                 if (faction == "order")
                 {
                     JoinFaction(1); //ORDER FACTION
@@ -66,7 +66,6 @@ namespace MIMEBEX
         }
         protected void JoinFaction(int factionType)
         {
-            string userIdConnection = Session["userID"].ToString();//no uses para nada
             int userIdxConnection = Convert.ToInt32(Session["IDX"]);//convierto los datos de la session para uso
             try
             {
@@ -93,7 +92,6 @@ namespace MIMEBEX
         }
         protected int ReadFaction()
         {
-            string userIdConnection = Session["userID"].ToString();
             int userIdxConnection = Convert.ToInt32(Session["IDX"]);
             var factionType = 0;
             if (userIdxConnection == 0)
