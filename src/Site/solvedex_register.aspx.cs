@@ -43,9 +43,9 @@ namespace SOLVEDEX
                 !string.IsNullOrWhiteSpace(user_email))
             {
                 //check if the input for email it well formated
-                Regex email_used = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex email_format = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
 
-                if (!email_used.Match(user_email).Success)
+                if (!email_format.Match(user_email).Success)
                 {
                     lblmsg.Text = "Invalid input, fix the requierd fields";
                 }
